@@ -286,7 +286,7 @@ OLD SYSTEM PATH:
             var mykey = "Environment";
             var key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(mykey);
             if (key == null) return null;
-            var ano = key.GetValue("Path");
+            var ano = key.GetValue("Path", "", Microsoft.Win32.RegistryValueOptions.DoNotExpandEnvironmentNames);
             var res = ano.ToString();
             res = res.TrimStart(';');
             return res;
@@ -297,7 +297,7 @@ OLD SYSTEM PATH:
             var mykey = @"SYSTEM\CurrentControlSet\Control\Session Manager\Environment";
             var key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(mykey);
             if (key == null) return null;
-            var ano = key.GetValue("Path");
+            var ano = key.GetValue("Path", "", Microsoft.Win32.RegistryValueOptions.DoNotExpandEnvironmentNames);
             var res = ano.ToString();
             res = res.Trim(';');
             return res;
@@ -308,7 +308,7 @@ OLD SYSTEM PATH:
             var mykey = "Environment";
             newpath = newpath.Trim(';');
             var key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(mykey);
-            key.SetValue("Path", newpath);
+            key.SetValue("Path", newpath, Microsoft.Win32.RegistryValueKind.ExpandString);
             UpdateEnvPath();
         }
 
@@ -317,7 +317,7 @@ OLD SYSTEM PATH:
             var mykey = @"SYSTEM\CurrentControlSet\Control\Session Manager\Environment";
             newpath = newpath.Trim(';');
             var key = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(mykey);
-            key.SetValue("Path", newpath);
+            key.SetValue("Path", newpath, Microsoft.Win32.RegistryValueKind.ExpandString);
             UpdateEnvPath();
         }
 

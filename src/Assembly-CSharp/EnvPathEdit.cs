@@ -30,7 +30,6 @@ namespace pathenator {
 
         private void Refresh() {
 
-            OCSetPath();
             string sysp = utils.PathSysGet();
             string usrp = utils.PathUsrGet();
             string[] sysarr = sysp.Split(';');
@@ -96,7 +95,7 @@ namespace pathenator {
             if (A1ComboBoxPriv.SelectedIndex == 0) {
                 bindx = OCI[2];
                 eindx = OCI[3];
-                patharray.Insert(bindx, "usr: " + A1TextBoxDir.Text);
+                patharray.Insert(bindx < 0 ? patharray.Count : bindx, "usr: " + A1TextBoxDir.Text);
             }
             else  {
                 bindx = OCI[0];
@@ -122,7 +121,7 @@ namespace pathenator {
                 all1.Add(ss1);
             }
             string outpath = string.Join(";", all1.ToArray());
-            Environment.SetEnvironmentVariable("path", outpath, EnvironmentVariableTarget.Process);
+            Environment.SetEnvironmentVariable("path", Environment.ExpandEnvironmentVariables(outpath), EnvironmentVariableTarget.Process);
 
             if (HaveAdmin) {
                 // Combine into a system-only path
@@ -207,7 +206,7 @@ namespace pathenator {
             s = Regex.Replace(s, "usr: ", "");
 
             string[] files = null;
-            files = GetFilterFiles(s);
+            files = GetFilterFiles(Environment.ExpandEnvironmentVariables(s));
 
             ObservableCollection<string> pstring = new ObservableCollection<string>(files);
             A1ListBoxContent.ItemsSource = pstring;
@@ -413,7 +412,7 @@ namespace pathenator {
                 s = Regex.Replace(s, "sys: ", "");
                 s = Regex.Replace(s, "usr: ", "");
                 try {
-                    Directory.SetCurrentDirectory(s);
+                    Directory.SetCurrentDirectory(Environment.ExpandEnvironmentVariables(s));
                 }
                 catch {
                     System.Windows.MessageBox.Show(s, "Directory doesn't exist");
