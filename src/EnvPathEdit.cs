@@ -224,8 +224,8 @@ namespace pathenator {
                     al.AddRange(Directory.GetFiles(path, "*.*"));
                 }
                 else if (A1CheckExe.IsChecked == false && A1CheckOther.IsChecked == true) {
-                    string[] A2 = Directory.GetFiles(path, "*.*");
-                    foreach (string filepath in A2) {
+                    string[] allfiles = Directory.GetFiles(path, "*.*");
+                    foreach (string filepath in allfiles) {
                         if (filepath.EndsWith(".exe")
                             || filepath.EndsWith(".com")
                             || filepath.EndsWith(".bat")

@@ -32,10 +32,10 @@ namespace pathenator
                 this.A1TextBoxSearch.Focus();
                 this.allapps = new ObservableCollection<string>();
 
-                var user_startmenuppdata_path = @"C:\Users\" + Environment.UserName + @"\AppData\Roaming\Microsoft\Windows\Start Menu\Programs";
+                var user_startmenudata_path = @"C:\Users\" + Environment.UserName + @"\AppData\Roaming\Microsoft\Windows\Start Menu\Programs";
                 var admin_startmenudata_path = @"C:\ProgramData\Microsoft\Windows\Start Menu";
 
-                var user_filepaths = welvevik.utils.GetFilesRecursively(user_startmenuppdata_path, @"\.lnk$");
+                var user_filepaths = welvevik.utils.GetFilesRecursively(user_startmenudata_path, @"\.lnk$");
                 var admin_filepaths = welvevik.utils.GetFilesRecursively(admin_startmenudata_path, @"\.lnk$");
 
 
@@ -67,8 +67,8 @@ namespace pathenator
         private void A1TextBoxSearch_KeyUp(object sender, System.Windows.Input.KeyEventArgs e)
         {
             e.Handled = true;
-            var xx = allapps.Where(item => item.ToLower().Contains(this.A1TextBoxSearch.Text.ToLower()));
-            this.A1ListViewApps.ItemsSource = xx;
+            var matches = allapps.Where(item => item.ToLower().Contains(this.A1TextBoxSearch.Text.ToLower()));
+            this.A1ListViewApps.ItemsSource = matches;
         }
 
         private string GetSelectedItem()
@@ -107,9 +107,9 @@ namespace pathenator
 
         private void A1BtnLaunch_Click(object sender, RoutedEventArgs e)
         {
-            var selectedIndex = this.GetSelectedItem();
-            if (selectedIndex == null) return;
-            System.Diagnostics.Process.Start(selectedIndex);
+            var exeFilePth = this.GetSelectedItem();
+            if (exeFilePth == null) return;
+            System.Diagnostics.Process.Start(exeFilePth);
         }
 
         private void A1BtnClear_Click(object sender, RoutedEventArgs e)

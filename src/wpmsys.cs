@@ -58,8 +58,8 @@ namespace welvevik
         /// </summary>
         public static string[] GetFilesRecursively(string path, string RegExInclude =null)
         {
-            Regex r0 = null;
-            if (RegExInclude != null) r0=new Regex(RegExInclude, RegexOptions.Compiled);
+            Regex regex = null;
+            if (RegExInclude != null) regex=new Regex(RegExInclude, RegexOptions.Compiled);
 
             var ReturnAllFiles = new List<string>();
             var toExplore = new Stack<TreeNode>();
@@ -106,8 +106,8 @@ namespace welvevik
                     foreach (var file in dir.GetFiles())
                     {
                         path = node.Path + @"\" + file.Name;
-                        if (r0!=null)
-                        if (!r0.IsMatch(file.Name)) continue;
+                        if (regex!=null)
+                        if (!regex.IsMatch(file.Name)) continue;
 
                         ReturnAllFiles.Add(path);
 
@@ -159,9 +159,9 @@ namespace welvevik
             var mykey = "SOFTWARE\\" + AppName;
             var key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(mykey);
             if (key == null) return null;
-            var ano = key.GetValue(keyName.ToUpper());
-            if (ano == null) return null;
-            return ano.ToString();
+            var value = key.GetValue(keyName.ToUpper());
+            if (value == null) return null;
+            return value.ToString();
         }
 
         /// <summary>
@@ -286,8 +286,8 @@ OLD SYSTEM PATH:
             var mykey = "Environment";
             var key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(mykey);
             if (key == null) return null;
-            var ano = key.GetValue("Path", "", Microsoft.Win32.RegistryValueOptions.DoNotExpandEnvironmentNames);
-            var res = ano.ToString();
+            var value = key.GetValue("Path", "", Microsoft.Win32.RegistryValueOptions.DoNotExpandEnvironmentNames);
+            var res = value.ToString();
             res = res.TrimStart(';');
             return res;
         }
@@ -297,8 +297,8 @@ OLD SYSTEM PATH:
             var mykey = @"SYSTEM\CurrentControlSet\Control\Session Manager\Environment";
             var key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(mykey);
             if (key == null) return null;
-            var ano = key.GetValue("Path", "", Microsoft.Win32.RegistryValueOptions.DoNotExpandEnvironmentNames);
-            var res = ano.ToString();
+            var value = key.GetValue("Path", "", Microsoft.Win32.RegistryValueOptions.DoNotExpandEnvironmentNames);
+            var res = value.ToString();
             res = res.Trim(';');
             return res;
         }
