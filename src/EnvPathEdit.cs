@@ -70,15 +70,11 @@ namespace pathenator {
             ObservableCollection<string> patharray = (ObservableCollection<string>)A1ListBoxPath.ItemsSource;
             
             int[] OCI = GetOcIndex();
-            int bindx;
             int eindx; 
             if (A1ComboBoxPriv.SelectedIndex == 0) {
-                bindx = OCI[2];
-                eindx = OCI[3];
                 patharray.Add("usr: " + A1TextBoxDir.Text);
             }
             else  {
-                bindx = OCI[0];
                 eindx = OCI[1];
                 patharray.Insert(eindx + 1, "sys: " + A1TextBoxDir.Text);
             }
@@ -91,15 +87,12 @@ namespace pathenator {
              ObservableCollection<string> patharray = (ObservableCollection<string>)A1ListBoxPath.ItemsSource;
             int[] OCI = GetOcIndex();
             int bindx;
-            int eindx; 
             if (A1ComboBoxPriv.SelectedIndex == 0) {
                 bindx = OCI[2];
-                eindx = OCI[3];
                 patharray.Insert(bindx < 0 ? patharray.Count : bindx, "usr: " + A1TextBoxDir.Text);
             }
             else  {
                 bindx = OCI[0];
-                eindx = OCI[1];
                 patharray.Insert(bindx, "sys: " + A1TextBoxDir.Text);
             }
 
@@ -158,8 +151,7 @@ namespace pathenator {
             List<string> MessageCollection = new List<string>();
             foreach (string line in A1ListBoxPath.SelectedItems) {
 
-                string sline = line;
-                if (Regex.IsMatch(sline, "sys: ")) {
+                if (Regex.IsMatch(line, "sys: ")) {
                     if (HaveAdmin)
                         SelectedCollection.Add(line);
                     else {
@@ -167,7 +159,7 @@ namespace pathenator {
                     }
 
                 }
-                else if (Regex.IsMatch(sline, "usr: ")) {
+                else if (Regex.IsMatch(line, "usr: ")) {
                     SelectedCollection.Add(line);
                 }
             }
@@ -205,8 +197,7 @@ namespace pathenator {
             s = Regex.Replace(s, "sys: ", "");
             s = Regex.Replace(s, "usr: ", "");
 
-            string[] files = null;
-            files = GetFilterFiles(Environment.ExpandEnvironmentVariables(s));
+            string[] files = GetFilterFiles(Environment.ExpandEnvironmentVariables(s));
 
             ObservableCollection<string> pstring = new ObservableCollection<string>(files);
             A1ListBoxContent.ItemsSource = pstring;
@@ -230,8 +221,6 @@ namespace pathenator {
                             || filepath.EndsWith(".com")
                             || filepath.EndsWith(".bat")
                             || filepath.EndsWith(".cmd")
-                            || filepath.EndsWith(".vbs")
-                            || filepath.EndsWith(".vbs")
                             || filepath.EndsWith(".vbs")
                             || filepath.EndsWith(".vbe")
                             || filepath.EndsWith(".js")
@@ -261,8 +250,7 @@ namespace pathenator {
                 }
             }
             catch {
-                string[] errmsg = { "cannot read directory: " + path };
-                al.AddRange(errmsg);
+                al.Add("cannot read directory: " + path);
             }
 
 
@@ -333,7 +321,6 @@ namespace pathenator {
 
             int[] OCI = GetOcIndex();
             int bindx = -1;
-            int eindx;
 
             if (Regex.IsMatch(seltext, "sys: ")) {
                 if (!ValidateAdmin()) {
@@ -341,11 +328,9 @@ namespace pathenator {
                 }
 
                 bindx = OCI[0];
-                eindx = OCI[1];
             }
             else if (Regex.IsMatch(seltext, "usr: ")) {
                 bindx = OCI[2];
-                eindx = OCI[3];
             }
             else  {
                 return;
@@ -374,18 +359,15 @@ namespace pathenator {
             string seltext = A1ListBoxPath.Items[Index].ToString();
 
             int[] OCI = GetOcIndex();
-            int bindx;
             int eindx = -1;
 
             if (Regex.IsMatch(seltext, "sys: ")) {
                 if (!ValidateAdmin()) {
                     return;
                 }
-                bindx = OCI[0];
                 eindx = OCI[1];
             }
             else if (Regex.IsMatch(seltext, "usr: ")) {
-                bindx = OCI[2];
                 eindx = OCI[3];
             }
             else  {

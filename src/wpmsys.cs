@@ -103,7 +103,7 @@ namespace welvevik
                 };
                 if (fis != null)
                 {
-                    foreach (var file in dir.GetFiles())
+                    foreach (var file in fis)
                     {
                         path = node.Path + @"\" + file.Name;
                         if (regex!=null)
@@ -329,7 +329,7 @@ OLD SYSTEM PATH:
             const uint timeout = 1000 * 5;//miliseconds
             UIntPtr result;
             IntPtr HWND_BROADCAST2 = new IntPtr(HWND_BROADCAST);
-            var ptr = SendMessageTimeout(HWND_BROADCAST2, WM_SETTINGCHANGE,   // from  http://stackoverflow.com/questions/190015/
+            SendMessageTimeout(HWND_BROADCAST2, WM_SETTINGCHANGE,   // from  http://stackoverflow.com/questions/190015/
                 UIntPtr.Zero, enVar, SendMessageTimeoutFlags.SMTO_ABORTIFHUNG, timeout, out result);
         }
 
